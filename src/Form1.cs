@@ -775,7 +775,7 @@ namespace AutoAlert
 			swOptions.WriteLine("# SMTP Server Address");
 			swOptions.WriteLine(SMTP);			
 			swOptions.WriteLine("# Sender Address");
-			swOptions.WriteLine("Mail@from.com");
+			swOptions.WriteLine(SenderAddress);
 			swOptions.WriteLine(" Mail Server Login");
 			swOptions.WriteLine(UserName);
 			swOptions.WriteLine("# Mail Server Password");
