@@ -63,6 +63,12 @@ namespace AutoAlert.Tests
 			}
 			Main = new Form1();
 			Main.Show();
+			WaitForPass();
+			return Main;
+		}
+
+		public void WaitForPass()
+		{
 			DateTime Limit = DateTime.Now.AddSeconds(30);
 			while ((bool)Get(Main, "ThreadRunning"))
 			{
@@ -70,7 +76,6 @@ namespace AutoAlert.Tests
 				Application.DoEvents();
 				Thread.Sleep(10);
 			}
-			return Main;
 		}
 
 		public void Answer(DialogHandler Handler)
@@ -149,9 +154,13 @@ namespace AutoAlert.Tests
 			((Control)Get(Dialog, Field)).Text = Text;
 		}
 
+		/// <summary>
+		/// Clicks once the timer's tick has returned, so that a message box the click opens is
+		/// answered by the next tick.
+		/// </summary>
 		public static void Click(Form Dialog, string Field)
 		{
-			((Button)Get(Dialog, Field)).PerformClick();
+			Dialog.BeginInvoke(new MethodInvoker(((Button)Get(Dialog, Field)).PerformClick));
 		}
 
 		/// <summary>

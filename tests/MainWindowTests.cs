@@ -34,6 +34,41 @@ namespace AutoAlert.Tests
 			Assert.Equal(1, Main.AlertCount);
 		}
 
+		private string[] PingTexts()
+		{
+			string[] Texts = { H.Item("Local Host").SubItems[2].Text, H.Item("Nowhere").SubItems[2].Text };
+			H.Item("Local Host").SubItems[2].Text = "?";
+			H.Item("Nowhere").SubItems[2].Text = "?";
+			return Texts;
+		}
+
+		[Fact]
+		public void TicksRepingBadServersAndAllOfThemEveryRatioTicks()
+		{
+			H.WriteFiles(2, "localhost", 0, "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
+			Form1 Main = H.Start();
+			Assert.Equal(60000, Main.MainTimer.Interval);
+			Assert.True(Main.MainTimer.Enabled);
+			Assert.Equal(1, Main.RetryRatio);
+			PingTexts();
+
+			H.Call("MainTimer_Tick", null, EventArgs.Empty);
+			H.WaitForPass();
+			Assert.Equal(new string[] { "?", "Invalid Host/IP" }, PingTexts());
+			H.Call("MainTimer_Tick", null, EventArgs.Empty);
+			H.WaitForPass();
+			Assert.EndsWith(" ms", PingTexts()[0]);
+			H.Call("lnkRefresh_LinkClicked", null, null);
+			H.WaitForPass();
+			Assert.EndsWith(" ms", PingTexts()[0]);
+			Assert.Empty(H.Captions);
+
+			Harness.Set(Main, "MaxTimeOut", 0);
+			H.Call("MainTimer_Tick", null, EventArgs.Empty);
+			Assert.Equal(new object[] { "Connection Error" }, H.Captions.ToArray());
+			Assert.Equal(new string[] { "?", "?" }, PingTexts());
+		}
+
 		[Fact]
 		public void StatesStepThroughWarningToFailure()
 		{
