@@ -65,7 +65,7 @@ namespace AutoAlert
 			this.lblName.Location = new System.Drawing.Point(8, 11);
 			this.lblName.Name = "lblName";
 			this.lblName.Size = new System.Drawing.Size(72, 16);
-			this.lblName.Text = "Server Name";
+			this.lblName.Text = "Server";
 			// 
 			// lblIP
 			// 

@@ -41,7 +41,7 @@ namespace AutoAlert
 			this.lblKey.Location = new System.Drawing.Point(8, 11);
 			this.lblKey.Name = "lblKey";
 			this.lblKey.Size = new System.Drawing.Size(72, 16);
-			this.lblKey.Text = "Key (8 chars)";
+			this.lblKey.Text = "Key";
 			// 
 			// txtKey
 			// 

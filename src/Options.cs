@@ -112,7 +112,7 @@ namespace AutoAlert
 			this.lblInterval.Location = new System.Drawing.Point(8, 11);
 			this.lblInterval.Name = "lblInterval";
 			this.lblInterval.Size = new System.Drawing.Size(136, 16);
-			this.lblInterval.Text = "Time Between Pings (ms)";
+			this.lblInterval.Text = "Ping Interval (ms)";
 			// 
 			// txtInterval
 			// 

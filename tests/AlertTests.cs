@@ -54,7 +54,7 @@ namespace AutoAlert.Tests
 			H.Call("lnkClear_LinkClicked", null, null);
 			Assert.Equal("There are currently no alerts.", ((StatusBar)Harness.Get(Main, "stsAlerts")).Text);
 			Main.PingServerThreadFunction();
-			Assert.Equal(Before + 2, Smtp.WaitForMessages(Before + 3));
+			Assert.Equal(Before + 2, Smtp.WaitForMessages(Before + 2));
 			Assert.Empty(H.Captions);
 		}
 

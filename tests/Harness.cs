@@ -21,8 +21,9 @@ namespace AutoAlert.Tests
 
 	/// <summary>
 	/// Runs Form1 in a temporary working folder. A WinForms timer answers every modal dialog it
-	/// meets, so that no test hangs: the program's own dialogs with the queued handlers, message
-	/// boxes with their first button. The captions met are kept in order.
+	/// meets, so that no test hangs: the program's own dialogs with the queued handlers (closing
+	/// them when none is left), message boxes with their first button. The captions met are kept
+	/// in order.
 	/// </summary>
 	public class Harness : IDisposable
 	{
@@ -99,9 +100,16 @@ namespace AutoAlert.Tests
 				return;
 			}
 			Captions.Add(Top.Text);
-			if (Top.GetType().Assembly == typeof(Form1).Assembly && Handlers.Count > 0)
+			if (Top.GetType().Assembly == typeof(Form1).Assembly)
 			{
-				((DialogHandler)Handlers.Dequeue())(Top);
+				if (Handlers.Count > 0)
+				{
+					((DialogHandler)Handlers.Dequeue())(Top);
+				}
+				else
+				{
+					Top.Close();
+				}
 				return;
 			}
 			foreach (Control C in Top.Controls)
@@ -237,19 +245,15 @@ namespace AutoAlert.Tests
 		}
 
 		/// <summary>
-		/// Waits up to ten seconds for the count of received messages to reach Count, and gives
-		/// the count then.
+		/// Waits up to ten seconds for Count messages to have arrived, and gives the count then.
 		/// </summary>
 		public int WaitForMessages(int Count)
 		{
-			DateTime Limit = DateTime.Now.AddSeconds(10);
-			int Found = Messages();
-			while (Found < Count && DateTime.Now < Limit)
+			for (int i = 0; i < 100 && Messages() < Count; i++)
 			{
 				Thread.Sleep(100);
-				Found = Messages();
 			}
-			return Found;
+			return Messages();
 		}
 
 		public int Messages()
