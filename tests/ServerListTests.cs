@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AutoAlert;
@@ -100,6 +101,18 @@ namespace AutoAlert.Tests
 			Assert.Equal("Zulu", H.Items()[0].Text);
 			H.Call("ListView_ColumnClick", null, new ColumnClickEventArgs(1));
 			Assert.Equal("Alpha", H.Items()[0].Text);
+		}
+
+		[Fact]
+		public void AboutBoxAndTrayIconOpen()
+		{
+			Form1 Main = H.Start();
+			H.Call("lnkAbout_LinkClicked", null, null);
+			Assert.Equal("About AutoAlert", H.Captions[0]);
+			H.Call("notifyIcon1_DoubleClick", null, EventArgs.Empty);
+			// Xvfb runs no window manager to carry the state out, so what was asked for is read
+			// where Mono's Form keeps it.
+			Assert.Equal(FormWindowState.Maximized, typeof(Form).GetField("window_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main));
 		}
 
 		[Fact]
