@@ -27,7 +27,7 @@ namespace AutoAlert.Tests
 
 		private Form1 Start(int AlertCondition, string SmtpHost)
 		{
-			H.WriteFiles(2, SmtpHost, 0, "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
+			H.WriteFiles(2, SmtpHost, "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
 			Form1 Main = H.Start();
 			Assert.Empty(Main.CurrentAlertStrings);
 			Harness.Set(Main, "AlertCondition", AlertCondition);

@@ -13,7 +13,7 @@ namespace AutoAlert.Tests
 
 		public EncryptionTests()
 		{
-			H.WriteFiles(2, "localhost", 0, "Local Host\nlocalhost\n");
+			H.WriteFiles(2, "localhost", "Local Host\nlocalhost\n");
 		}
 
 		public void Dispose()

@@ -45,9 +45,9 @@ namespace AutoAlert.Tests
 		/// <summary>
 		/// Writes Config.txt (comments shortened to "#") and Servers.txt in the working folder.
 		/// </summary>
-		public void WriteFiles(int AlertCondition, string Smtp, int Encrypt, string Servers)
+		public void WriteFiles(int AlertCondition, string Smtp, string Servers)
 		{
-			File.WriteAllText("Config.txt", "#\n60000\n#\n60000\n#\n3\n#\n1000\n#\n" + AlertCondition + "\n#\nadmin@localhost\n#\nServers.txt\n#\n" + Encrypt + "\n#\n" + Smtp + "\n#\nmonitor@localhost\n#\nuser\n#\npass\n#\n0\n#\n450\n250\n100\n100\n70\n");
+			File.WriteAllText("Config.txt", "#\n60000\n#\n60000\n#\n3\n#\n1000\n#\n" + AlertCondition + "\n#\nadmin@localhost\n#\nServers.txt\n#\n0\n#\n" + Smtp + "\n#\nmonitor@localhost\n#\nuser\n#\npass\n#\n0\n#\n450\n250\n100\n100\n70\n");
 			File.WriteAllText("Servers.txt", Servers);
 		}
 

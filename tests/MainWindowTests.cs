@@ -19,7 +19,7 @@ namespace AutoAlert.Tests
 		[Fact]
 		public void StartLoadsTheServersAndShowsTheFirstPass()
 		{
-			H.WriteFiles(0, "localhost", 0, "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
+			H.WriteFiles(0, "localhost", "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
 			Form1 Main = H.Start();
 
 			ListViewItem Up = H.Item("Local Host");
@@ -45,7 +45,7 @@ namespace AutoAlert.Tests
 		[Fact]
 		public void TicksRepingBadServersAndAllOfThemEveryRatioTicks()
 		{
-			H.WriteFiles(2, "localhost", 0, "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
+			H.WriteFiles(2, "localhost", "Local Host\nlocalhost\nNowhere\nno.such.host.invalid\n");
 			Form1 Main = H.Start();
 			Assert.Equal(60000, Main.MainTimer.Interval);
 			Assert.True(Main.MainTimer.Enabled);
@@ -72,7 +72,7 @@ namespace AutoAlert.Tests
 		[Fact]
 		public void StatesStepThroughWarningToFailure()
 		{
-			H.WriteFiles(2, "localhost", 0, "Local Host\nlocalhost\n");
+			H.WriteFiles(2, "localhost", "Local Host\nlocalhost\n");
 			Form1 Main = H.Start();
 			// Retries 3 and MaxTimeOut 1000, as the harness writes them.
 			int[,] Cases = {
@@ -99,7 +99,7 @@ namespace AutoAlert.Tests
 		[Fact]
 		public void ClosingSavesWhatTheNextStartLoads()
 		{
-			H.WriteFiles(1, "mail.localhost", 0, "Local Host\nlocalhost\nLoopback\n127.0.0.1\n");
+			H.WriteFiles(1, "mail.localhost", "Local Host\nlocalhost\nLoopback\n127.0.0.1\n");
 			Form1 Main = H.Start();
 			Harness.Set(Main, "SenderAddress", "sender@localhost");
 			Main.Close();

@@ -62,7 +62,7 @@ namespace AutoAlert.Tests
 		[Fact]
 		public void ChangedOptionsTakeEffectAndAreSaved()
 		{
-			H.WriteFiles(2, "localhost", 0, "Local Host\nlocalhost\n");
+			H.WriteFiles(2, "localhost", "Local Host\nlocalhost\n");
 			Form1 Main = H.Start();
 			H.Answer(new DialogHandler(ChangeEverything));
 			H.Call("lnkOptions_LinkClicked", null, null);
@@ -79,7 +79,7 @@ namespace AutoAlert.Tests
 		[Fact]
 		public void NonNumberGivesTheErrorMessage()
 		{
-			H.WriteFiles(2, "localhost", 0, "Local Host\nlocalhost\n");
+			H.WriteFiles(2, "localhost", "Local Host\nlocalhost\n");
 			Form1 Main = H.Start();
 			H.Answer(new DialogHandler(EnterNonNumber));
 			H.Call("lnkOptions_LinkClicked", null, null);

@@ -14,7 +14,7 @@ namespace AutoAlert.Tests
 
 		public ServerListTests()
 		{
-			H.WriteFiles(2, "localhost", 0, "Zulu\nlocalhost\nAlpha\nno.such.host.invalid\n");
+			H.WriteFiles(2, "localhost", "Zulu\nlocalhost\nAlpha\nno.such.host.invalid\n");
 		}
 
 		public void Dispose()
