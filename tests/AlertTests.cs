@@ -39,9 +39,10 @@ namespace AutoAlert.Tests
 		{
 			Form1 Main = Start(0, "localhost");
 			int Before = Smtp.Messages();
+			int Printed = Smtp.Received.Length;
 			Main.PingServerThreadFunction();
 			Assert.Equal(Before + 1, Smtp.WaitForMessages(Before + 1));
-			string Mail = Smtp.Received;
+			string Mail = Smtp.Received.Substring(Printed);
 			Assert.Contains("Subject: Server Alerts (1) Pending", Mail);
 			Assert.Contains("From: monitor@localhost", Mail);
 			Assert.Contains("To: admin@localhost", Mail);
