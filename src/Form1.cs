@@ -48,7 +48,7 @@ namespace AutoAlert
 		int Retries;
 		int AlertCondition;
 		string AlertAddress;
-		string ServerFile;
+		string ServerFile = "Servers.txt";
 		bool Encrypt;
 		int MaxTimeOut;
 		string SMTP;
@@ -349,6 +349,12 @@ namespace AutoAlert
 			LoadInformation();
 			Pinger = new Ping();
 			MainTimer = new System.Windows.Forms.Timer();
+			// Settings that failed to load leave RetryTime at 0, and the timer refuses 0 or less;
+			// the shipped retry time stands in for it.
+			if (RetryTime <= 0)
+			{
+				RetryTime = 10000;
+			}
 			MainTimer.Interval = RetryTime;
 			MainTimer.Tick += new System.EventHandler(MainTimer_Tick);
 			PingServers();
@@ -471,6 +477,7 @@ namespace AutoAlert
 			if (PingThread != null)
 			{
 				PingThread.Abort();
+				ThreadRunning = false;
 			}
 			if (GetItemToEdit() != null)
 			{
@@ -638,10 +645,11 @@ namespace AutoAlert
 		/// </summary>
 		private void LoadInformation()
 		{
+			StreamReader srOptions = null;
 			try
 			{
 				FileStream fsOptions = new FileStream(ConfigFile, FileMode.Open, FileAccess.Read);
-				StreamReader srOptions = new StreamReader(fsOptions);
+				srOptions = new StreamReader(fsOptions);
 
 				srOptions.ReadLine();
 				Interval = int.Parse(srOptions.ReadLine());
@@ -712,14 +720,19 @@ namespace AutoAlert
 			}
 			catch(Exception)
 			{
+				if (srOptions != null)
+				{
+					srOptions.Close();
+				}
 				MessageBox.Show("There was an error loading the settings file.","Error Loading Settings",MessageBoxButtons.OK,MessageBoxIcon.Stop);
 			}
 			// The servers file holds pairs of lines, name then IP address. Loaded servers start
 			// green with state 0.
+			StreamReader srServers = null;
 			try
 			{
 				FileStream fsServers = new FileStream(ServerFile, FileMode.Open, FileAccess.Read);
-				StreamReader srServers = new StreamReader(fsServers);
+				srServers = new StreamReader(fsServers);
 				ClearList();
 				string Text = srServers.ReadLine();
 				while (Text != null)
@@ -737,6 +750,10 @@ namespace AutoAlert
 			}
 			catch(Exception)
 			{
+				if (srServers != null)
+				{
+					srServers.Close();
+				}
 				MessageBox.Show("There was an error loading the servers file.","Error Loading Servers",MessageBoxButtons.OK,MessageBoxIcon.Stop);
 				RefocusList();
 			}
@@ -928,6 +945,14 @@ namespace AutoAlert
 		/// </summary>
 		public void PingServerThreadFunction()
 		{
+			// The pass changes the list, the status bar and the tray icon, so the background
+			// thread hands it to the list's thread; the form's own may not be known yet while
+			// Load, which starts the first pass, runs.
+			if (ListView.InvokeRequired)
+			{
+				ListView.Invoke(new ThreadStart(PingServerThreadFunction));
+				return;
+			}
 			AlertCount = 0;
 			CurrentAlertStrings.Clear();
 			foreach (ListViewItem Item in ListView.Items)

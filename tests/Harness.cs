@@ -38,6 +38,8 @@ namespace AutoAlert.Tests
 		{
 			Directory.CreateDirectory(Folder);
 			Directory.SetCurrentDirectory(Folder);
+			// As .NET does under a debugger: a control touched from another thread throws.
+			Control.CheckForIllegalCrossThreadCalls = true;
 			Answerer.Interval = 100;
 			Answerer.Tick += new EventHandler(Answerer_Tick);
 		}

@@ -117,5 +117,17 @@ namespace AutoAlert.Tests
 			Assert.Equal(450, Main.Width);
 			Assert.Empty(H.Captions);
 		}
+
+		[Fact]
+		public void StartWithoutSettingsRunsAndClosingWritesThem()
+		{
+			Form1 Main = H.Start();
+			Assert.Equal("Error Loading Settings", H.Captions[0]);
+			Assert.Equal("Error Loading Servers", H.Captions[1]);
+			Assert.Equal(10000, Main.MainTimer.Interval);
+			Main.Close();
+			Assert.Contains("Servers.txt", File.ReadAllText("Config.txt"));
+			Assert.True(File.Exists("Servers.txt"));
+		}
 	}
 }
