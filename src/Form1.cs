@@ -17,7 +17,7 @@ namespace AutoAlert
 	public class Form1 : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.ListView ListView;
-		private System.Windows.Forms.ColumnHeader ColSite;
+		private System.Windows.Forms.ColumnHeader ColName;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.LinkLabel lnkAdd;
@@ -81,7 +81,7 @@ namespace AutoAlert
 		public int ConnectionFailed = 1;
 		public int Never = 2;
 		private System.Windows.Forms.NotifyIcon notifyIcon1;
-		private System.Windows.Forms.ColumnHeader ColServer;
+		private System.Windows.Forms.ColumnHeader ColIP;
 		private System.Windows.Forms.LinkLabel lnkAbout;
 		private System.Windows.Forms.LinkLabel lnkClear;
 		private System.Windows.Forms.LinkLabel lnkPing;
@@ -119,8 +119,8 @@ namespace AutoAlert
 			this.components = new System.ComponentModel.Container();
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Form1));
 			this.ListView = new System.Windows.Forms.ListView();
-			this.ColSite = new System.Windows.Forms.ColumnHeader();
-			this.ColServer = new System.Windows.Forms.ColumnHeader();
+			this.ColName = new System.Windows.Forms.ColumnHeader();
+			this.ColIP = new System.Windows.Forms.ColumnHeader();
 			this.ColPing = new System.Windows.Forms.ColumnHeader();
 			this.imageList1 = new System.Windows.Forms.ImageList(this.components);
 			this.label1 = new System.Windows.Forms.Label();
@@ -145,8 +145,8 @@ namespace AutoAlert
 				| System.Windows.Forms.AnchorStyles.Right)));
 			this.ListView.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.ListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-																					   this.ColSite,
-																					   this.ColServer,
+																					   this.ColName,
+																					   this.ColIP,
 																					   this.ColPing});
 			this.ListView.FullRowSelect = true;
 			this.ListView.Location = new System.Drawing.Point(128, 0);
@@ -160,15 +160,15 @@ namespace AutoAlert
 			this.ListView.DoubleClick += new System.EventHandler(this.ListView_DoubleClick);
 			this.ListView.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.ListView_ColumnClick);
 			// 
-			// ColSite
+			// ColName
 			// 
-			this.ColSite.Text = "Server";
-			this.ColSite.Width = 109;
+			this.ColName.Text = "Server";
+			this.ColName.Width = 109;
 			// 
-			// ColServer
+			// ColIP
 			// 
-			this.ColServer.Text = "IP Address";
-			this.ColServer.Width = 104;
+			this.ColIP.Text = "IP Address";
+			this.ColIP.Width = 104;
 			// 
 			// ColPing
 			// 
@@ -680,8 +680,8 @@ namespace AutoAlert
 				srOptions.ReadLine();
 				this.Width = int.Parse(srOptions.ReadLine());
 				this.Height = int.Parse(srOptions.ReadLine());
-				ColSite.Width = int.Parse(srOptions.ReadLine());
-				ColServer.Width = int.Parse(srOptions.ReadLine());
+				ColName.Width = int.Parse(srOptions.ReadLine());
+				ColIP.Width = int.Parse(srOptions.ReadLine());
 				ColPing.Width = int.Parse(srOptions.ReadLine());
 
 				// A RetryTime of 0 throws here, and the catch reports it as a settings error.
@@ -802,8 +802,8 @@ namespace AutoAlert
 			swOptions.WriteLine("# Display Options: Window Size (width, height), Column Sizes (Name, IP, Ping)");
 			swOptions.WriteLine(this.Width.ToString());
 			swOptions.WriteLine(this.Height.ToString());
-			swOptions.WriteLine(ColSite.Width.ToString());
-			swOptions.WriteLine(ColServer.Width.ToString());
+			swOptions.WriteLine(ColName.Width.ToString());
+			swOptions.WriteLine(ColIP.Width.ToString());
 			swOptions.WriteLine(ColPing.Width.ToString());
 			swOptions.Close();
 			fsOptions.Close();
