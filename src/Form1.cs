@@ -957,8 +957,8 @@ namespace AutoAlert
 			CurrentAlertStrings.Clear();
 			foreach (ListViewItem Item in ListView.Items)
 			{
-				int CurrentstateInt = (int)Item.Tag;
-				string StateString = Item.SubItems[2].Text;
+				int PreviousState = (int)Item.Tag;
+				string PreviousPingString = Item.SubItems[2].Text;
 				// The snapshot taken above is compared after the ping to detect that change.
 				if ((int)Item.Tag > Green || RetryCount == 0 || ForceListRefresh)
 				{
@@ -969,7 +969,7 @@ namespace AutoAlert
 					DetermineAlerts(Item);
 				}
 				// Any change in state or ping text forces a re-sort at the end of the pass.
-				if (CurrentstateInt != (int)Item.Tag || StateString != Item.SubItems[2].Text)
+				if (PreviousState != (int)Item.Tag || PreviousPingString != Item.SubItems[2].Text)
 				{
 					ForceListRefresh = true;
 				}
