@@ -819,34 +819,30 @@ namespace AutoAlert
 			}
 			swOptions.Close();
 			fsServers.Close();
+			if (Encrypt)
 			{
+				try
 				{
-					if (Encrypt)
+					Cryptography Crypto = new Cryptography();
+					// An empty key means none was given at load time, so the user is
+					// asked. Cancelling leaves the file as written.
+					if (Key == "")
 					{
-						try
+						GetKey key = new GetKey();
+						key.ShowDialog();
+						if (!key.CancelClicked)
 						{
-							Cryptography Crypto = new Cryptography();
-							// An empty key means none was given at load time, so the user is
-							// asked. Cancelling leaves the file as written.
-							if (Key == "")
-							{
-								GetKey key = new GetKey();
-								key.ShowDialog();
-								if (!key.CancelClicked)
-								{
-									Crypto.EncryptFile(ServerFile, key.txtKey.Text);
-								}
-							}
-							else
-							{
-								Crypto.EncryptFile(ServerFile, Key);
-							}
-						}
-						catch(Exception)
-						{
-							MessageBox.Show("The entered key is cryptographically weak.", "Encryption Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+							Crypto.EncryptFile(ServerFile, key.txtKey.Text);
 						}
 					}
+					else
+					{
+						Crypto.EncryptFile(ServerFile, Key);
+					}
+				}
+				catch(Exception)
+				{
+					MessageBox.Show("The entered key is cryptographically weak.", "Encryption Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				}
 			}
 		}
